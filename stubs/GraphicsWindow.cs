@@ -97,11 +97,11 @@ namespace Microsoft.SmallBasic.Library
 
     private class KeyWindow : Form
     {
-      // Sees every key before a focused button can take it.
+      // Takes every key before a focused button can, so that a key never clicks a button.
       protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
       {
         lastKey = (keyData & Keys.KeyCode).ToString();
-        return base.ProcessCmdKey(ref msg, keyData);
+        return true;
       }
     }
   }
