@@ -123,11 +123,11 @@ internal sealed class _SmallBasicProgram
     Microsoft.SmallBasic.Library.GraphicsWindow.FontSize = (Primitive)(24);
     Microsoft.SmallBasic.Library.GraphicsWindow.DrawBoundText((Primitive)(0), (Primitive)(0), _SmallBasicProgram.w, (Primitive)(@"Configure hand gestures"));
     Microsoft.SmallBasic.Library.GraphicsWindow.FontSize = (Primitive)(18);
-    Microsoft.SmallBasic.Library.GraphicsWindow.DrawBoundText((Primitive)(0), (Primitive)(50), _SmallBasicProgram.lw, (Primitive)(@"Press key and click set"));
-    Microsoft.SmallBasic.Library.GraphicsWindow.BrushColor = (Primitive)(@"Black");
-    // lw and lh must be set before the row and button positions below are worked out.
+    // lw and lh must be set before the hint, the rows and the buttons below use them.
     _SmallBasicProgram.lw = (Primitive)(300);
     _SmallBasicProgram.lh = (Primitive)(30);
+    Microsoft.SmallBasic.Library.GraphicsWindow.DrawBoundText((Primitive)(0), (Primitive)(50), _SmallBasicProgram.lw, (Primitive)(@"Press key and click set"));
+    Microsoft.SmallBasic.Library.GraphicsWindow.BrushColor = (Primitive)(@"Black");
     // The rows start at h/4 = 100 with an x indent of w/16 = 37.5. The gesture rows are offset by
     // 2 to 5 row heights of 30, so they fall at y = 160 to 250.
     Microsoft.SmallBasic.Library.GraphicsWindow.DrawBoundText(_SmallBasicProgram.w / (Primitive)(16), _SmallBasicProgram.h / (Primitive)(4), _SmallBasicProgram.lw, (Primitive)(@"Gesture:   Action"));
