@@ -85,8 +85,7 @@ namespace Microsoft.SmallBasic.Library
       label.ForeColor = brush;
       label.Text = text.Text;
       label.Location = new Point(Pixels(x), Pixels(y));
-      label.Size = TextRenderer.MeasureText(text.Text, label.Font, new Size(Pixels(width), 0), TextFormatFlags.WordBreak);
-      label.Width = Pixels(width);
+      label.Size = new Size(Pixels(width), TextRenderer.MeasureText(text.Text, label.Font, new Size(Pixels(width), 0), TextFormatFlags.WordBreak).Height);
       Window.Controls.Add(label);
     }
 
