@@ -68,10 +68,15 @@ namespace Microsoft.SmallBasic.Library
 
   public static class File
   {
+    private static string[] Lines(Primitive path)
+    {
+      return System.IO.File.Exists(path.Text) ? System.IO.File.ReadAllLines(path.Text) : new string[0];
+    }
+
     // Line n, or "" when the file or the line is missing.
     public static Primitive ReadLine(Primitive path, Primitive lineNumber)
     {
-      string[] lines = System.IO.File.Exists(path.Text) ? System.IO.File.ReadAllLines(path.Text) : new string[0];
+      string[] lines = Lines(path);
       int n = (int)lineNumber.Number;
       return n >= 1 && n <= lines.Length ? lines[n - 1] : "";
     }
@@ -79,7 +84,7 @@ namespace Microsoft.SmallBasic.Library
     // Replaces line n, or adds the line at the end when the file is shorter; the other lines stay.
     public static void WriteLine(Primitive path, Primitive lineNumber, Primitive contents)
     {
-      List<string> lines = new List<string>(System.IO.File.Exists(path.Text) ? System.IO.File.ReadAllLines(path.Text) : new string[0]);
+      List<string> lines = new List<string>(Lines(path));
       int n = (int)lineNumber.Number;
       if (n >= 1 && n <= lines.Count)
       {
