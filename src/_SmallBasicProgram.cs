@@ -24,7 +24,7 @@ internal sealed class _SmallBasicProgram
   private static Microsoft.SmallBasic.Library.Primitive lw;
   private static Microsoft.SmallBasic.Library.Primitive lh;
   private static Microsoft.SmallBasic.Library.Primitive st_pos;
-  private static Microsoft.SmallBasic.Library.Primitive s;
+  private static Microsoft.SmallBasic.Library.Primitive quote;
   internal static void _Main()
   {
     Microsoft.SmallBasic.Library.Internal.SmallBasicApplication.BeginProgram();
@@ -178,19 +178,19 @@ internal sealed class _SmallBasicProgram
   {
     // Character 34 is the double quote. It is built here because it is awkward to put inside a
     // string literal.
-    _SmallBasicProgram.s = Microsoft.SmallBasic.Library.Text.GetCharacter((Primitive)(34));
+    _SmallBasicProgram.quote = Microsoft.SmallBasic.Library.Text.GetCharacter((Primitive)(34));
     // Each call writes one numbered line, and the line numbers must match the ones loadsettings
     // reads.
     Microsoft.SmallBasic.Library.File.WriteLine(_SmallBasicProgram.settings_file, (Primitive)(1), (Primitive)(@"{"));
-    Microsoft.SmallBasic.Library.File.WriteLine(_SmallBasicProgram.settings_file, (Primitive)(2), (_SmallBasicProgram.s + ((Primitive)(@"gesture_map") + (_SmallBasicProgram.s + (Primitive)(@": {")))));
+    Microsoft.SmallBasic.Library.File.WriteLine(_SmallBasicProgram.settings_file, (Primitive)(2), (_SmallBasicProgram.quote + ((Primitive)(@"gesture_map") + (_SmallBasicProgram.quote + (Primitive)(@": {")))));
     // The padding inside each key's colon text sets the colon column that loadsettings depends on.
     // If a key name changes, change its spaces so the colon stays at position 14.
-    Microsoft.SmallBasic.Library.File.WriteLine(_SmallBasicProgram.settings_file, (Primitive)(3), (_SmallBasicProgram.s + ((Primitive)(@"down") + (_SmallBasicProgram.s + ((Primitive)(@"       :") + (_SmallBasicProgram.s + (_SmallBasicProgram.down_gesture + (_SmallBasicProgram.s + (Primitive)(@",")))))))));
-    Microsoft.SmallBasic.Library.File.WriteLine(_SmallBasicProgram.settings_file, (Primitive)(4), (_SmallBasicProgram.s + ((Primitive)(@"left") + (_SmallBasicProgram.s + ((Primitive)(@"       :") + (_SmallBasicProgram.s + (_SmallBasicProgram.left_gesture + (_SmallBasicProgram.s + (Primitive)(@",")))))))));
-    Microsoft.SmallBasic.Library.File.WriteLine(_SmallBasicProgram.settings_file, (Primitive)(5), (_SmallBasicProgram.s + ((Primitive)(@"right") + (_SmallBasicProgram.s + ((Primitive)(@"      :") + (_SmallBasicProgram.s + (_SmallBasicProgram.right_gesture + (_SmallBasicProgram.s + (Primitive)(@",")))))))));
+    Microsoft.SmallBasic.Library.File.WriteLine(_SmallBasicProgram.settings_file, (Primitive)(3), (_SmallBasicProgram.quote + ((Primitive)(@"down") + (_SmallBasicProgram.quote + ((Primitive)(@"       :") + (_SmallBasicProgram.quote + (_SmallBasicProgram.down_gesture + (_SmallBasicProgram.quote + (Primitive)(@",")))))))));
+    Microsoft.SmallBasic.Library.File.WriteLine(_SmallBasicProgram.settings_file, (Primitive)(4), (_SmallBasicProgram.quote + ((Primitive)(@"left") + (_SmallBasicProgram.quote + ((Primitive)(@"       :") + (_SmallBasicProgram.quote + (_SmallBasicProgram.left_gesture + (_SmallBasicProgram.quote + (Primitive)(@",")))))))));
+    Microsoft.SmallBasic.Library.File.WriteLine(_SmallBasicProgram.settings_file, (Primitive)(5), (_SmallBasicProgram.quote + ((Primitive)(@"right") + (_SmallBasicProgram.quote + ((Primitive)(@"      :") + (_SmallBasicProgram.quote + (_SmallBasicProgram.right_gesture + (_SmallBasicProgram.quote + (Primitive)(@",")))))))));
     // No comma is written after the last entry. loadsettings trims one fewer character for this
     // line to match.
-    Microsoft.SmallBasic.Library.File.WriteLine(_SmallBasicProgram.settings_file, (Primitive)(6), (_SmallBasicProgram.s + ((Primitive)(@"up") + (_SmallBasicProgram.s + ((Primitive)(@"         :") + (_SmallBasicProgram.s + _SmallBasicProgram.up_gesture + _SmallBasicProgram.s))))));
+    Microsoft.SmallBasic.Library.File.WriteLine(_SmallBasicProgram.settings_file, (Primitive)(6), (_SmallBasicProgram.quote + ((Primitive)(@"up") + (_SmallBasicProgram.quote + ((Primitive)(@"         :") + (_SmallBasicProgram.quote + _SmallBasicProgram.up_gesture + _SmallBasicProgram.quote))))));
     Microsoft.SmallBasic.Library.File.WriteLine(_SmallBasicProgram.settings_file, (Primitive)(7), (Primitive)(@"}"));
     Microsoft.SmallBasic.Library.File.WriteLine(_SmallBasicProgram.settings_file, (Primitive)(8), (Primitive)(@"}"));
   }
